@@ -92,8 +92,8 @@ namespace Assets.Plugins.Core
         public void StartGame(BallsCountE count, BallsSpeedE speed)
         {
             BallonsRoot.gameObject.SetActive(true);
-            _realSpeed = (int) speed == 0 ? FastSpeed : speed == BallsSpeedE.Medium ? MediumSpeed : SlowSpeed;
-            _spawnTime = (int)count == 0 ? FastSpawn : count == BallsCountE.Normal ? NormalSpawn : SlowSpawn;
+            _realSpeed = speed == BallsSpeedE.Fast ? FastSpeed : speed == BallsSpeedE.Medium ? MediumSpeed : SlowSpeed;
+            _spawnTime = count == BallsCountE.Many ? FastSpawn : count == BallsCountE.Normal ? NormalSpawn : SlowSpawn;
 
             Debug.Log("Start Game: " + count + " " + speed);
 
