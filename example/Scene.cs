@@ -18,9 +18,9 @@ public static class Scene
         Screen.height = 800;
         NGUITools.screenSize = new Vector2(480, 800);
         _atlas = new UIAtlas();
-        Add(80, 80, "amount_1", "amount_1_active", "amount_2", "amount_2_active", "amount_3", "amount_3_active",
-            "speed_1", "speed_1_active", "speed_2", "speed_2_active", "speed_3", "speed_3_active",
-            "music_on", "music_off", "like", "no_ads", "other_game", "sun", "moon", "star");
+        Add(80, 80, "music_on", "music_off", "like", "no_ads", "other_game", "sun", "moon", "star");
+        for (int i = 1; i <= 3; i++)
+            Add(80, 80, "amount_" + i, "amount_" + i + "_active", "speed_" + i, "speed_" + i + "_active");
         Add(480, 800, "sun_sky", "moon_sky");
         Add(480, 200, "play", "ground", "rainbow");
         Add(120, 80, "airplane", "car", "helicopter");

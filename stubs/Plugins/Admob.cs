@@ -4,25 +4,15 @@ using System.Collections.Generic;
 
 namespace com.microeyes.admob
 {
-    public enum EBannerAdType
-    {
-    }
+    public enum EBannerAdType { }
 
-    public enum EOrientation
-    {
-    }
+    public enum EOrientation { }
 
-    public enum EAnimationInType
-    {
-    }
+    public enum EAnimationInType { }
 
-    public enum EAnimationOutType
-    {
-    }
+    public enum EAnimationOutType { }
 
-    public enum EPosition
-    {
-    }
+    public enum EPosition { }
 
     public static class AdmobManager
     {

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<GameObject> Doomed = new List<GameObject>();
-        private static HashSet<Tuple<Collider, Collider>> _overlaps = new HashSet<Tuple<Collider, Collider>>();
+        private static HashSet<(Collider, Collider)> _overlaps = new HashSet<(Collider, Collider)>();
 
         public static bool HasQuit { get; private set; }
 
@@ -107,7 +107,7 @@ namespace UnityEngine
         {
             var colliders = Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Collider>())
                 .Where(c => c != null && c.enabled).ToArray();
-            var overlaps = new HashSet<Tuple<Collider, Collider>>();
+            var overlaps = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
             {
                 for (int j = i + 1; j < colliders.Length; j++)
@@ -117,7 +117,7 @@ namespace UnityEngine
                     if (Mathf.Abs(d.x) * 2 >= a.size.x + b.size.x || Mathf.Abs(d.y) * 2 >= a.size.y + b.size.y)
                         continue;
 
-                    var pair = Tuple.Create(a, b);
+                    var pair = (a, b);
                     overlaps.Add(pair);
                     if (_overlaps.Contains(pair))
                         continue;
@@ -197,29 +197,19 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         private const string FileName = "PlayerPrefs.txt";
-        private static Dictionary<string, string> _values;
-
-        private static Dictionary<string, string> Values
-        {
-            get
-            {
-                if (_values == null)
-                    _values = File.Exists(FileName)
-                        ? File.ReadAllLines(FileName).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1])
-                        : new Dictionary<string, string>();
-                return _values;
-            }
-        }
+        private static readonly Dictionary<string, string> _values = File.Exists(FileName)
+            ? File.ReadAllLines(FileName).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1])
+            : new Dictionary<string, string>();
 
         public static bool HasKey(string key)
         {
-            return Values.ContainsKey(key);
+            return _values.ContainsKey(key);
         }
 
         public static string GetString(string key)
         {
             string value;
-            return Values.TryGetValue(key, out value) ? value : string.Empty;
+            return _values.TryGetValue(key, out value) ? value : string.Empty;
         }
 
         public static int GetInt(string key)
@@ -231,17 +221,17 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
-            Values[key] = value.ToString();
+            _values[key] = value.ToString();
         }
 
         public static void DeleteKey(string key)
         {
-            Values.Remove(key);
+            _values.Remove(key);
         }
 
         public static void Save()
         {
-            File.WriteAllLines(FileName, Values.Select(p => p.Key + "\t" + p.Value));
+            File.WriteAllLines(FileName, _values.Select(p => p.Key + "\t" + p.Value));
         }
     }
 }
