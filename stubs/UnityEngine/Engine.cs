@@ -26,10 +26,10 @@ namespace UnityEngine
 
             Time._clock += step;
             RealTime.deltaTime = step;
+            Triggers();
             foreach (var behaviour in Behaviours(objects).Where(b => b._started))
                 behaviour.Message("Update");
 
-            Triggers();
             foreach (var go in Doomed.ToArray())
             {
                 foreach (var gone in go.Tree().ToArray())
