@@ -63,12 +63,11 @@ namespace UnityEngine
 
         public static bool Click(string name)
         {
-            var go = Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy &&
-                                                 o.GetComponent<Collider>() != null && o.GetComponent<Collider>().enabled);
-            if (go == null)
+            var collider = Colliders().FirstOrDefault(c => c.name == name);
+            if (collider == null)
                 return false;
 
-            go.SendMessage("OnClick");
+            collider.gameObject.SendMessage("OnClick");
             return true;
         }
 
@@ -103,10 +102,16 @@ namespace UnityEngine
                 .SelectMany(go => go._components.OfType<Behaviour>().ToArray()).Where(b => b.enabled);
         }
 
+        // The enabled colliders of active objects: what a tap or a trigger can meet.
+        private static Collider[] Colliders()
+        {
+            return Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Collider>())
+                .Where(c => c != null && c.enabled).ToArray();
+        }
+
         private static void Triggers()
         {
-            var colliders = Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Collider>())
-                .Where(c => c != null && c.enabled).ToArray();
+            var colliders = Colliders();
             var overlaps = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
             {
