@@ -69,7 +69,7 @@ namespace Assets.Plugins.Core
             _isDestroyed = false;
             _realSpeed = speed;
             SpriteAnimation.enabled = false;
-            Balloon.flip = Random.Range(0, 10) > 5 ? UIBasicSprite.Flip.Horizontally : 0;
+            Balloon.flip = Random.Range(0, 10) > 5 ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
 
             if (!_transform)
                 _transform = transform;

@@ -11,7 +11,7 @@ namespace Assets.Plugins.Core.GiftsControllers
         private TweenPosition _tp;
         private void Start()
         {
-            GiftSprite.flip = Random.Range(0, 10) > 5 ? UIBasicSprite.Flip.Horizontally : 0;
+            GiftSprite.flip = Random.Range(0, 10) > 5 ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
             var t = transform;
             var pos = t.localPosition;
             

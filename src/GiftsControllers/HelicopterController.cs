@@ -9,7 +9,7 @@ namespace Assets.Plugins.Core.GiftsControllers
         public float Bottom = 100f;
         private void Start()
         {
-            GiftSprite.flip = Random.Range(0, 10) > 5 ? UIBasicSprite.Flip.Horizontally : 0;
+            GiftSprite.flip = Random.Range(0, 10) > 5 ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
             var t = transform;
             var pos = t.localPosition;
 
