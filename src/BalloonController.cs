@@ -78,13 +78,13 @@ namespace Assets.Plugins.Core
                 _audio = GetComponent<AudioSource>();
 
             float halfBallonWidth = (Balloon.width / 2f);
-            float minx = NGUITools.screenSize.x / 2 - (halfBallonWidth / 4);
+            float maxX = NGUITools.screenSize.x / 2 - (halfBallonWidth / 4);
             float y = -Screen.height / 2f - Balloon.height / 2f;
 
             float x;
             do
             {
-                x = Random.Range(-minx, minx);
+                x = Random.Range(-maxX, maxX);
                 
             } while (Mathf.Abs(x - _lastPosition.x) < halfBallonWidth);
 
@@ -141,8 +141,8 @@ namespace Assets.Plugins.Core
             if (frame != GiftOnFrame)
                 return;
 
-            int av = Random.Range(0, GameController.I.GiftsPrefab.Length);
-            var gift = (GameObject)Instantiate(GameController.I.GiftsPrefab[av]);
+            int giftIndex = Random.Range(0, GameController.I.GiftsPrefab.Length);
+            var gift = (GameObject)Instantiate(GameController.I.GiftsPrefab[giftIndex]);
 
             var t = gift.transform;
 
