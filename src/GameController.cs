@@ -83,7 +83,7 @@ namespace Assets.Plugins.Core
             var trans = go.transform;
 
             trans.SetParent(BallonsRoot, false);
-            trans.localScale = new Vector3(1, 1, 1);
+            trans.localScale = Vector3.one;
 
             BalloonController bc = trans.GetComponent<BalloonController>();
             bc.Init(_realSpeed);

@@ -85,7 +85,7 @@ namespace Assets.Plugins.Core
             _count = BallsCountE.Normal;
             _speed = BallsSpeedE.Medium;
             VisualizeCount(_count);
-            VisualizeSpeed((_speed));
+            VisualizeSpeed(_speed);
 
             StartPanel.SetActive(true);
             GamePanel.SetActive(false);
@@ -292,6 +292,6 @@ namespace Assets.Plugins.Core
             PlayerPrefs.Save();
         }
 
-        public com.microeyes.admob.InterstitialAd InterAd;
+        public InterstitialAd InterAd;
     }
 }
