@@ -42,11 +42,7 @@ namespace Assets.Plugins.Core
                 return;
             }
             
-            float deltaTime = RealTime.deltaTime;
-
-            var pos = _transform.localPosition + new Vector3(0, _realSpeed * deltaTime);
-
-            _transform.localPosition = pos;
+            _transform.localPosition += new Vector3(0, _realSpeed * RealTime.deltaTime);
         }
 
 
