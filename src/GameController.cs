@@ -1,5 +1,4 @@
 using System;
-using Assets.Plugins.Core;
 using UnityEngine;
 
 namespace Assets.Plugins.Core

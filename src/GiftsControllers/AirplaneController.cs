@@ -1,4 +1,3 @@
-using Assets.Plugins.Core;
 using UnityEngine;
 
 namespace Assets.Plugins.Core.GiftsControllers
